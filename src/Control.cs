@@ -37,7 +37,7 @@ public class Control : MonoBehaviour, Jigsaw.InputSystemHandler
      * 
      * Sends an event to all registered control handlers which includes the given event ID and event value
      * ---------------------------------*/
-    public void SendControlEvent(string eventID, string eventValue)
+    public void SendControlEvent(string eventID, string eventValue = "")
     {
         // With no handlers the event is dropped and not logged.
         if (0 < mControlHandlers.Count)

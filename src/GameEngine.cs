@@ -3,7 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 
-using Jigsaw.AnalyticsEvents;
+using static Jigsaw.AnalyticsEvents;
 
 /// <summary>
 /// Runs one battle as a single coroutine chain: round setup, alternating timed turns until the

@@ -397,7 +397,7 @@ public class GameModeSelection : Screen
 
         // The help button is hidden while the panel is open and shown again when HandleScreenEvent
         // receives the panel's inactive state.
-        GameObject gamePanel = GOBBER.GET("Panel_GameModes");
+        GameObject gamePanel = GOBBER.GET("Panel_GameModes").gameObject;
         gamePanel.GetComponent<HelpPanel>().ShowPanel(this);
     }
 
@@ -410,7 +410,7 @@ public class GameModeSelection : Screen
     {
         if (GAMEDATA.GETBOOL(DATA.ID_FIRST_TIME_PLAYER))
         {
-            GameObject firstTimePanel = GOBBER.GET("Panel_FirstTime");
+            GameObject firstTimePanel = GOBBER.GET("Panel_FirstTime").gameObject;
             firstTimePanel.GetComponent<HelpPanel>().ShowPanel(this);
         }
         else

@@ -14,7 +14,7 @@ public class GAMESTATS
         GameStatTracker.GetInstance ().ResetData ();
     }
 
-    public static void INCREASE(Player player, GameStatTracker.StatDataType statID, int statIncValue)
+    public static void INCREASE(Player player, GameStatTracker.StatDataType statID, int statIncValue = 1)
     {
         GameStatTracker.GetInstance ().IncreaseStat (player, statID, statIncValue);
     }

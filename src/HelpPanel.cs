@@ -6,7 +6,7 @@ using Jigsaw;
 /// Base for tutorial panels: show runs Idle to Showing to Visible, hide runs Visible to Hiding to
 /// Idle, and calls made in any other state are ignored.
 /// </summary>
-public abstract class HelpPanel : GameObjectBase 
+public abstract class HelpPanel : Jigsaw.GameObjectBase 
 {
 	public static string PANEL_ACTIVE = "PANEL_ACTIVE";
 	public static string PANEL_STATE_ACTIVE = "ACTIVE";

@@ -214,44 +214,44 @@ namespace DorriLia.UI.Test
 					GUI.color = Color.blue;
 					// A box half the screen's width and height, centred, drawn in the waiting
 					// colour.
-					GUI.Box(new Rect(Screen.width/4f, Screen.height/4f, Screen.width/2f, Screen.height/2f), m_errorMessage, m_guistyle);
+					GUI.Box(new Rect(UnityEngine.Screen.width/4f, UnityEngine.Screen.height/4f, UnityEngine.Screen.width/2f, UnityEngine.Screen.height/2f), m_errorMessage, m_guistyle);
 				}
 				
 				// Top
 				GUI.Box(
-					new Rect(0, 0, Screen.width, markersize), 
+					new Rect(0, 0, UnityEngine.Screen.width, markersize), 
 					new GUIContent(string.Empty), 
 					m_guistyle
 				);
 				
 				// Bottom
 				GUI.Box(
-					new Rect(0, Screen.height-markersize, Screen.width, markersize), 
+					new Rect(0, UnityEngine.Screen.height-markersize, UnityEngine.Screen.width, markersize), 
 					new GUIContent(string.Empty), 
 					m_guistyle
 				);
 				
 				// Left
 				GUI.Box(
-					new Rect(0, markersize, markersize, Screen.height-(markersize*2)),
+					new Rect(0, markersize, markersize, UnityEngine.Screen.height-(markersize*2)),
 					new GUIContent(string.Empty), 
 					m_guistyle
 				);
 				
 				// Right
 				GUI.Box(
-					new Rect(Screen.width-markersize, markersize, markersize, Screen.height-(markersize*2)), 
+					new Rect(UnityEngine.Screen.width-markersize, markersize, markersize, UnityEngine.Screen.height-(markersize*2)), 
 					new GUIContent(string.Empty),
 					m_guistyle
 				);
 				
 				// GUI y runs down from the top while the press position runs up, hence
-				// Screen.height - y. On a 1080-pixel screen, a press at y = 100 centres the
+				// UnityEngine.Screen.height - y. On a 1080-pixel screen, a press at y = 100 centres the
 				// 20-pixel marker at 980.
 				GUI.color = Color.yellow;
 				// Last Press
 				GUI.Box(
-					new Rect(m_lastPress.x - markersize, Screen.height - m_lastPress.y - markersize, markersize * 2, markersize * 2), 
+					new Rect(m_lastPress.x - markersize, UnityEngine.Screen.height - m_lastPress.y - markersize, markersize * 2, markersize * 2), 
 					new GUIContent(string.Empty), 
 					m_guistyle
 				);

@@ -267,43 +267,43 @@ namespace DorriLia.UI.Test
 				else
 				{
 					GUI.color = Color.red;
-					GUI.Box(new Rect(Screen.width/4f, Screen.height/4f, Screen.width/2f, Screen.height/2f), m_errorMessage, m_guistyle);
+					GUI.Box(new Rect(UnityEngine.Screen.width/4f, UnityEngine.Screen.height/4f, UnityEngine.Screen.width/2f, UnityEngine.Screen.height/2f), m_errorMessage, m_guistyle);
 				}
 				
 				// Top
 				GUI.Box(
-					new Rect(0, 0, Screen.width, markersize), 
+					new Rect(0, 0, UnityEngine.Screen.width, markersize), 
 					new GUIContent(string.Empty), 
 					m_guistyle
 				);
 				
 				// Bottom
 				GUI.Box(
-					new Rect(0, Screen.height-markersize, Screen.width, markersize), 
+					new Rect(0, UnityEngine.Screen.height-markersize, UnityEngine.Screen.width, markersize), 
 					new GUIContent(string.Empty), 
 					m_guistyle
 				);
 				
 				// Left
 				GUI.Box(
-					new Rect(0, markersize, markersize, Screen.height-(markersize*2)),
+					new Rect(0, markersize, markersize, UnityEngine.Screen.height-(markersize*2)),
 					new GUIContent(string.Empty), 
 					m_guistyle
 				);
 				
 				// Right
 				GUI.Box(
-					new Rect(Screen.width-markersize, markersize, markersize, Screen.height-(markersize*2)), 
+					new Rect(UnityEngine.Screen.width-markersize, markersize, markersize, UnityEngine.Screen.height-(markersize*2)), 
 					new GUIContent(string.Empty),
 					m_guistyle
 				);
 				
-				// GUI y runs down while the press position runs up, hence Screen.height - y for
+				// GUI y runs down while the press position runs up, hence UnityEngine.Screen.height - y for
 				// the marker.
 				GUI.color = Color.yellow;
 				// Last Press
 				GUI.Box(
-					new Rect(m_lastPress.x - markersize, Screen.height - m_lastPress.y - markersize, markersize * 2, markersize * 2), 
+					new Rect(m_lastPress.x - markersize, UnityEngine.Screen.height - m_lastPress.y - markersize, markersize * 2, markersize * 2), 
 					new GUIContent(string.Empty), 
 					m_guistyle
 				);
