@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Runtime.CompilerServices;
 using UnityEngine;
 
 [assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
@@ -12,16 +11,12 @@ using UnityEngine;
 /// </summary>
 public abstract class GameTest : IDisposable
 {
-    [ModuleInitializer]
-    internal static void InitPlayerPrefsFolder()
-    {
-        Environment.SetEnvironmentVariable("JIGSAW_PLAYERPREFS_DIR", Path.Combine(Path.GetTempPath(), "jigsaw-tests-" + Guid.NewGuid()));
-    }
-
     protected readonly List<string> Log = new List<string>();
 
     protected GameTest()
     {
+        // Each test plays on its own new profile.
+        Environment.SetEnvironmentVariable("JIGSAW_PLAYERPREFS_DIR", Path.Combine(Path.GetTempPath(), "jigsaw-tests", Guid.NewGuid().ToString()));
         Engine.Reset();
         Jigsaw.DebugSystem.GetInstance().Reset();
         Jigsaw.GameDataSystem.GetInstance().Reset();

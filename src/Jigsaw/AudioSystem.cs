@@ -48,7 +48,7 @@ namespace Jigsaw
         		mAudioSystemData = Resources.Load<AudioSystemData>(AudioSystem.AssetDetails.RUNTIME_ASSET_NAME);
         		if (null == mAudioSystemData)
 			{
-				AssetController.Create<AudioSystemData>(AudioSystem.AssetDetails.ASSET_LOCATION);	            			
+				mAudioSystemData = AssetController.Create<AudioSystemData>(AudioSystem.AssetDetails.ASSET_LOCATION);	            			
 			}		
 		}
 				
