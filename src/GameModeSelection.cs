@@ -705,6 +705,8 @@ public class GameModeSelection : Screen
         // Input is enabled only after the enter animation has completed.
         INPUT.ENABLE();
 
+        CheckFirstTimeUser();
+
         int totalGamesPlayed = mStatsDataManager.GetTotalGamesPlayed();
 
         // Notification registration happens once the player has played at least the configured

@@ -38,7 +38,7 @@ public class HelpPanelFirstTime : HelpPanel
 	protected override void ShutdownPanel()
 	{
 		// Clears the first-time flag so this tutorial is not shown again.
-		GAMEDATA.SETBOOL( DATA.ID_FIRST_TIME_PLAYER, false );
+		GAMEDATA.SETBOOLSAVE( DATA.ID_FIRST_TIME_PLAYER, false );
 		GetMainPanel().SetActive( false );
 	}
 

@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
+using System.Reflection;
 using UnityEngine;
 
 [assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
@@ -27,6 +29,99 @@ public abstract class GameTest : IDisposable
     {
         Application.RegisterLogCallback(null);
         Engine.Reset();
+    }
+
+    private readonly List<GameObject> mRoots = new List<GameObject>();
+
+    /// <summary>
+    /// Finds or creates the scene object at the path, with the components, as a scene holds it; the
+    /// roots stay inactive until StartScene.
+    /// </summary>
+    protected GameObject Make(string path, params Type[] components)
+    {
+        GameObject current = null;
+        foreach (string part in path.Split('/'))
+        {
+            Transform found = (null == current) ? mRoots.Select(root => root.transform).FirstOrDefault(root => root.name == part) : current.transform.FindChild(part);
+            if (null == found)
+            {
+                GameObject created = (null == current) ? Build(part) : new GameObject(part);
+                if (null == current)
+                {
+                    mRoots.Add(created);
+                }
+                else
+                {
+                    created.transform.SetParent(current.transform);
+                }
+                found = created.transform;
+            }
+            current = found.gameObject;
+        }
+        foreach (Type type in components)
+        {
+            current.AddComponent(type);
+        }
+        return current;
+    }
+
+    protected T Make<T>(string path) where T : Component
+    {
+        GameObject gameObject = Make(path);
+        return gameObject.GetComponent<T>() ?? gameObject.AddComponent<T>();
+    }
+
+    /// <summary>
+    /// Turns the other toggles off when one turns on, as a toggle group does.
+    /// </summary>
+    protected static void Group(params UnityEngine.UI.Toggle[] toggles)
+    {
+        foreach (UnityEngine.UI.Toggle toggle in toggles)
+        {
+            toggle.onValueChanged.AddListener(on =>
+            {
+                foreach (UnityEngine.UI.Toggle other in toggles.Where(other => on && other != toggle))
+                {
+                    other.isOn = false;
+                }
+            });
+        }
+    }
+
+    /// <summary>
+    /// Gives every animation speed of the scene a value above 0, as the scene's tuning does, then
+    /// loads the scene: all of its objects active, then awake.
+    /// </summary>
+    protected void StartScene()
+    {
+        foreach (Component component in mRoots.SelectMany(root => root.GetComponentsInChildren<Component>(true)))
+        {
+            foreach (FieldInfo field in component.GetType().GetFields().Where(field => field.FieldType == typeof(float) && field.Name.EndsWith("Speed")))
+            {
+                if (0 == (float)field.GetValue(component))
+                {
+                    field.SetValue(component, 10.0f);
+                }
+            }
+        }
+        Engine.StartScene(mRoots.ToArray());
+        mRoots.Clear();
+    }
+
+    /// <summary>
+    /// Runs frames, tapping the screen now and then, until the condition holds.
+    /// </summary>
+    protected static bool TapUntil(Func<bool> condition, float maxSeconds = 120.0f)
+    {
+        for (int frame = 0; frame < maxSeconds * 60 && !condition(); frame++)
+        {
+            if (0 == frame % 30)
+            {
+                Input.SetMouseButtonDown(0);
+            }
+            Engine.Frame();
+        }
+        return condition();
     }
 
     /// <summary>

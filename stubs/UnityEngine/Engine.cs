@@ -43,6 +43,22 @@ namespace UnityEngine
         }
 
         /// <summary>
+        /// Activates the root objects of a scene together, then wakes them: every object of the scene
+        /// is active, and can be found, before the first Awake.
+        /// </summary>
+        public static void StartScene(params GameObject[] roots)
+        {
+            foreach (GameObject root in roots)
+            {
+                root.mActiveSelf = true;
+            }
+            foreach (GameObject root in roots)
+            {
+                Activate(root);
+            }
+        }
+
+        /// <summary>
         /// Runs one frame: Start for new components, Update, coroutines, then the deferred destroys.
         /// </summary>
         public static void Frame(float deltaTime = 1.0f / 60.0f)
@@ -150,6 +166,7 @@ namespace UnityEngine
             mObjects.RemoveAll(o => o.mDestroyed);
             Input.ClearFrame();
             Resources.UnloadData();
+            SceneManagement.SceneManager.LoadedScene = null;
         }
 
         private static List<Behaviour> LiveBehaviours()
