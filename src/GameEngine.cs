@@ -641,7 +641,7 @@ public class GameEngine : MonoBehaviour
 			// floors at zero.
 			if (0f == targetPlayer.GetTimerLength())
 			{
-				yield return StartCoroutine(DoCheckTimerAttack(activePlayer,targetPlayer));
+				yield return StartCoroutine(DoCheckTimerAttack(targetPlayer, activePlayer));
 			}
 		}
 	}

@@ -118,7 +118,7 @@ public abstract class MenuTest : GameTest
         return toggle;
     }
 
-    private void BuildStaminaMeter(string path)
+    protected void BuildStaminaMeter(string path)
     {
         for (int i = 1; i <= 5; i++)
         {

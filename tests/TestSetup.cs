@@ -89,23 +89,38 @@ public abstract class GameTest : IDisposable
     }
 
     /// <summary>
-    /// Gives every animation speed of the scene a value above 0, as the scene's tuning does, then
-    /// loads the scene: all of its objects active, then awake.
+    /// Gives every animation speed of the scene a value above 0 and every empty tuning curve a rise
+    /// from 0 to 1, as the scene's tuning does, then loads the scene: all of its objects active,
+    /// then awake.
     /// </summary>
     protected void StartScene()
     {
         foreach (Component component in mRoots.SelectMany(root => root.GetComponentsInChildren<Component>(true)))
         {
-            foreach (FieldInfo field in component.GetType().GetFields().Where(field => field.FieldType == typeof(float) && field.Name.EndsWith("Speed")))
-            {
-                if (0 == (float)field.GetValue(component))
-                {
-                    field.SetValue(component, 10.0f);
-                }
-            }
+            Tune(component, false);
         }
         Engine.StartScene(mRoots.ToArray());
         mRoots.Clear();
+    }
+
+    private static void Tune(object target, bool isTuningData)
+    {
+        foreach (FieldInfo field in target.GetType().GetFields())
+        {
+            object value = field.GetValue(target);
+            if (typeof(float) == field.FieldType && field.Name.Contains("Speed") && 0 == (float)value)
+            {
+                field.SetValue(target, 10.0f);
+            }
+            else if (isTuningData && value is AnimationCurve && 0 == ((AnimationCurve)value).keys.Count)
+            {
+                field.SetValue(target, new AnimationCurve(new Keyframe(0, 0), new Keyframe(1, 1)));
+            }
+            else if (null != value && field.FieldType.IsClass && field.FieldType.IsSerializable && !(value is string) && !(value is UnityEngine.Object) && !(value is System.Collections.IEnumerable))
+            {
+                Tune(value, true);
+            }
+        }
     }
 
     /// <summary>

@@ -1,0 +1,31 @@
+using System.Linq;
+using Jigsaw;
+using Tracking;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Xunit;
+
+public class MatchPlayTests : MatchTest
+{
+    [Fact]
+    public void MatchIsPlayedToThePostGamePanelAndExits()
+    {
+        BuildMatch(GAMEMODE.EASY_1);
+        GameObject postGame = GameObject.Find("Canvas").transform.FindChild("PostGamePanels/PanelData").gameObject;
+        Text bottomResult = postGame.transform.FindChild("BottomPostGameScreen/Text_Result").GetComponent<Text>();
+        for (int turn = 0; turn < 200 && string.IsNullOrEmpty(bottomResult.text); turn++)
+        {
+            PlayTurn(() => !string.IsNullOrEmpty(bottomResult.text));
+        }
+        Assert.Contains(bottomResult.text, new[] { "Winner!", "Defeated" });
+
+        Toggle exit = postGame.GetComponentsInChildren<Toggle>().First(toggle => "Toggle_Exit" == toggle.name);
+        exit.isOn = true;
+        Assert.True(RunUntil(() => SCENE._03_GAME_MODE_SELECTION == SceneManager.LoadedScene));
+        Assert.Equal(1, StatsDataManager.GetInstance().GetTotalGamesPlayed());
+        var events = GameObject.Find("GoogleAnalytics").GetComponent<GoogleAnalyticsTracker>().Events;
+        Assert.Contains("GameType/Easy-1/", events);
+        Assert.Contains("Game/Complete/Easy-1", events);
+    }
+}
