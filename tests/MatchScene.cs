@@ -14,16 +14,7 @@ public abstract class MatchTest : MenuTest
 {
     protected const string POST_GAME = "Canvas/PostGamePanels/PanelData/";
 
-    static MatchTest()
-    {
-        // The engine assets that the character data names
-        foreach (string particle in new[] { "PowerTrip/Particles/CharacterParticle1", "PowerTrip/Particles/CharacterParticle2" })
-        {
-            Resources.Register(particle, Prefab(particle, typeof(ParticleSystem)));
-        }
-    }
-
-    private static GameObject Prefab(string name, params Type[] components)
+    protected static GameObject Prefab(string name, params Type[] components)
     {
         GameObject prefab = GameObject.CreatePrefab(name);
         foreach (Type type in components)

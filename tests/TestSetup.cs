@@ -15,6 +15,17 @@ public abstract class GameTest : IDisposable
 {
     protected readonly List<string> Log = new List<string>();
 
+    static GameTest()
+    {
+        // The engine assets that the character data names, there from launch
+        foreach (string particle in new[] { "PowerTrip/Particles/CharacterParticle1", "PowerTrip/Particles/CharacterParticle2" })
+        {
+            GameObject prefab = GameObject.CreatePrefab(particle);
+            prefab.AddComponent<ParticleSystem>();
+            Resources.Register(particle, prefab);
+        }
+    }
+
     protected GameTest()
     {
         // Each test plays on its own new profile.
