@@ -275,6 +275,40 @@ public abstract class MatchTest : MenuTest
         Assert(RunUntil(() => !INPUT.IS_ENABLED() || stop()), "the turn did not end");
     }
 
+    protected static GameBoard Board()
+    {
+        return GameObject.Find("GameEngine/BattleBoard").GetComponent<GameBoard>();
+    }
+
+    /// <summary>
+    /// Waits for the next turn, then plays a hand card with the given sides onto the tile; returns the
+    /// player who played it.
+    /// </summary>
+    protected static Player PlayTurn(int row, int col, int north = 1, int east = 1, int south = 1, int west = 1, int cardID = 1)
+    {
+        Assert(RunUntil(() => INPUT.IS_ENABLED()), "no turn started");
+        GameCard card = HandCards().First();
+        card.Reset();
+        card.SetCardData(new CardData { ImageCard = new Sprite(), ID = cardID, ValueNorth = north, ValueEast = east, ValueSouth = south, ValueWest = west });
+        PlayCard(card, Board().GetTile(row, col));
+        Assert(RunUntil(() => !INPUT.IS_ENABLED()), "the turn did not end");
+        return card.GetPlayer();
+    }
+
+    /// <summary>
+    /// Waits until the last turn is resolved and the next one has started.
+    /// </summary>
+    protected static void WaitForNextTurn()
+    {
+        Assert(RunUntil(() => INPUT.IS_ENABLED()), "no turn started");
+    }
+
+    protected static Player OwnerAt(int row, int col)
+    {
+        GameCard card = Board().GetCardAtTile(row, col);
+        return (null == card) ? null : card.GetPlayer();
+    }
+
     private static void Assert(bool condition, string message)
     {
         Xunit.Assert.True(condition, message);

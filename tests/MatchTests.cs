@@ -11,10 +11,10 @@ public class MatchPlayTests : MatchTest
     [Fact]
     public void MatchIsPlayedToThePostGamePanelAndExits()
     {
-        BuildMatch(GAMEMODE.EASY_1);
+        BuildMatch(GAMEMODE.EASY_3);
         GameObject postGame = GameObject.Find("Canvas").transform.FindChild("PostGamePanels/PanelData").gameObject;
         Text bottomResult = postGame.transform.FindChild("BottomPostGameScreen/Text_Result").GetComponent<Text>();
-        for (int turn = 0; turn < 200 && string.IsNullOrEmpty(bottomResult.text); turn++)
+        for (int turn = 0; turn < 500 && string.IsNullOrEmpty(bottomResult.text); turn++)
         {
             PlayTurn(() => !string.IsNullOrEmpty(bottomResult.text));
         }
@@ -24,8 +24,9 @@ public class MatchPlayTests : MatchTest
         exit.isOn = true;
         Assert.True(RunUntil(() => SCENE._03_GAME_MODE_SELECTION == SceneManager.LoadedScene));
         Assert.Equal(1, StatsDataManager.GetInstance().GetTotalGamesPlayed());
+        Assert.InRange(StatsDataManager.GetInstance().GetTotalRoundsPlayed(), 3, 5);
         var events = GameObject.Find("GoogleAnalytics").GetComponent<GoogleAnalyticsTracker>().Events;
-        Assert.Contains("GameType/Easy-1/", events);
-        Assert.Contains("Game/Complete/Easy-1", events);
+        Assert.Contains("GameType/Easy-3/", events);
+        Assert.Contains("Game/Complete/Easy-3", events);
     }
 }
