@@ -340,7 +340,7 @@ public class GameSettingsPanel : MonoBehaviour
             yield return new WaitForSeconds(0.25f);
         }
         // Saves the state the audio system reports, not the toggle's value.
-        GAMEDATA.SETBOOL(DATA.ID_SETTING_MUSIC, MELODY.ISMUSICENABLED());
+        GAMEDATA.SETBOOLSAVE(DATA.ID_SETTING_MUSIC, MELODY.ISMUSICENABLED());
 
         if (null != mScreen)
         {
@@ -372,7 +372,7 @@ public class GameSettingsPanel : MonoBehaviour
             MELODY.PLAYSFXONESHOT(AUDIO.SFX_MUTE_SOUND_EFFECTS);
             yield return new WaitForSeconds(0.25f);
         }
-        GAMEDATA.SETBOOL(DATA.ID_SETTING_SFX, MELODY.ISSFXENABLED());
+        GAMEDATA.SETBOOLSAVE(DATA.ID_SETTING_SFX, MELODY.ISSFXENABLED());
 
         if (null != mScreen)
         {

@@ -1,5 +1,5 @@
 using UnityEngine;
-using System;
+using System.Collections;
 using UnityEngine.SceneManagement;
 
 /// <summary>
@@ -23,6 +23,7 @@ public class MainGame : Screen
 	}
 
 	private GameEngine mGameEngine;
+	private HelpCheckPanels mHelpCheckPanels;
 	private CharacterGamePanel mBottomCharacterPanel;
 	private CharacterGamePanel mTopCharacterPanel;
 	private string mNextSceneID = string.Empty;
@@ -32,6 +33,7 @@ public class MainGame : Screen
 		mGameEngine = GameObject.Find(GameObjectID.GAME_ENGINE).GetComponent<GameEngine>();
 		mBottomCharacterPanel = GameObject.Find(GameObjectID.CHARACTER_PANEL_BOTTOM).GetComponent<CharacterGamePanel>();
 		mTopCharacterPanel = GameObject.Find(GameObjectID.CHARACTER_PANEL_TOP).GetComponent<CharacterGamePanel>();
+		mHelpCheckPanels = GameObject.Find(GameObjectID.HELP_CHECK_PANELS).GetComponent<HelpCheckPanels>();
 
 		// Both panels must be set up before the engine reads their characters and settings
 		PreparePanel(mBottomCharacterPanel, DATA.ID_BOTTOM_CHARACTER, GameObjectID.SETTINGS_PANEL_BOTTOM);
@@ -43,12 +45,12 @@ public class MainGame : Screen
 			GameObject.Find(GameObjectID.MODIFIER_PANEL_TOP).GetComponent<ModifierPanel>(),
 			GameObject.Find(GameObjectID.ROUND_START_PANELS).GetComponent<RoundStartPanels>(),
 			GameObject.Find(GameObjectID.POST_GAME_PANELS).GetComponent<PostGamePanels>(),
-			GameObject.Find(GameObjectID.HELP_CHECK_PANELS).GetComponent<HelpCheckPanels>());
+			mHelpCheckPanels);
 	}
 
 	protected override void PostStart()
 	{
-		mGameEngine.StartGameLoop();
+		StartCoroutine(DoStartGame());
 		SCREEN_TRANSITION.TRANS_IN(this);
 	}
 
@@ -89,6 +91,16 @@ public class MainGame : Screen
 
 	protected override void HandleControlEvent(string controlID, string eventID, string eventValue)
 	{
+	}
+
+	private IEnumerator DoStartGame()
+	{
+		// The rules walkthrough comes before the match while hints are on
+		if (GAMEDATA.GETBOOL(DATA.ID_SETTING_HINTS))
+		{
+			yield return StartCoroutine(mHelpCheckPanels.ShowPanels());
+		}
+		mGameEngine.StartGameLoop();
 	}
 
 	private void PreparePanel(CharacterGamePanel characterPanel, string characterDataID, string settingsPanelID)

@@ -14,6 +14,11 @@ public abstract class MatchTest : MenuTest
 {
     protected const string POST_GAME = "Canvas/PostGamePanels/PanelData/";
 
+    /// <summary>
+    /// The main canvas, which the game hides and shows as its panels need it.
+    /// </summary>
+    protected Transform Canvas;
+
     protected static GameObject Prefab(string name, params Type[] components)
     {
         GameObject prefab = GameObject.CreatePrefab(name);
@@ -35,8 +40,9 @@ public abstract class MatchTest : MenuTest
         return child;
     }
 
-    protected MainGame BuildMatch(string gameModeID)
+    protected MainGame BuildMatch(string gameModeID, bool hints = false)
     {
+        GAMEDATA.SETBOOLSAVE(DATA.ID_SETTING_HINTS, hints);
         GameModeDataManager.GetInstance().SetGameMode(gameModeID);
         GAMEDATA.SETINTSAVE(DATA.ID_GAME_WINS, GameModeDataManager.GetInstance().GetActiveGameMode().GetRoundsList()[0]);
         BuildTweaker();
@@ -63,6 +69,7 @@ public abstract class MatchTest : MenuTest
         Make<HelpCheckPanels>("Canvas/HelpCheckPanels");
         MainGame screen = Make<MainGame>("MainGame");
         StartScene();
+        Canvas = GameObject.Find("Canvas").transform;
         return screen;
     }
 
@@ -176,10 +183,10 @@ public abstract class MatchTest : MenuTest
 
     private void BuildSettingsPanel(string panel)
     {
-        Make<Toggle>(panel + "/PanelData/Settings_Base/Toggle_Music");
-        Make<Toggle>(panel + "/PanelData/Settings_Base/Toggle_SFX");
+        GameSettingsPanel settings = Make(panel, typeof(Animator)).AddComponent<GameSettingsPanel>();
+        Make<Toggle>(panel + "/PanelData/Settings_Base/Toggle_Music").onValueChanged.AddListener(on => settings.ToggleSetting(GameSettingsPanel.EventID.TOGGLE_MUSIC));
+        Make<Toggle>(panel + "/PanelData/Settings_Base/Toggle_SFX").onValueChanged.AddListener(on => settings.ToggleSetting(GameSettingsPanel.EventID.TOGGLE_SFX));
         Make(panel + "/PanelData/Settings_QuitMenu");
-        Make(panel, typeof(Animator), typeof(GameSettingsPanel));
     }
 
     private void BuildPostGamePanel(string side)
@@ -203,20 +210,26 @@ public abstract class MatchTest : MenuTest
     {
         Make(panel + "/PanelData/Petey_Text/Text_Help", typeof(Text), typeof(TextScrollDisplay));
         Make<Image>(panel + "/PanelData/Petey_Text/Image_Petey");
-        foreach (string toggle in new[] { "Toggle_Yes", "Toggle_No" })
+        HelpCheckPanel helpCheckPanel = Make(panel, typeof(Animator)).AddComponent<HelpCheckPanel>();
+        foreach (string action in new[] { "Yes", "No" })
         {
-            Make<Toggle>(panel + "/PanelData/" + toggle);
+            Toggle toggle = Make<Toggle>(panel + "/PanelData/Toggle_" + action);
+            toggle.onValueChanged.AddListener(on => helpCheckPanel.DoAction(action.ToUpper()));
+            toggle.gameObject.SetActive(false);
         }
         foreach (string image in new[] { "Image_Hand", "BG-0", "BG-1", "BG-2" })
         {
             Make<Image>(panel + "/PanelData/" + image);
         }
-        foreach (string place in new[] { "Pos_Petey_Top", "Pos_Petey_Mid", "Pos_Center", "Pos_CenterLeft", "Pos_CenterRight", "PanelBack" })
+        foreach (string place in new[] { "Pos_Petey_Top", "Pos_Petey_Mid", "PanelBack" })
         {
             Make(panel + "/PanelData/" + place);
         }
+        // The demo drags cards onto the middle row of the board
+        Make(panel + "/PanelData/Pos_CenterLeft").transform.position = new Vector3(400, 900, 0);
+        Make(panel + "/PanelData/Pos_Center").transform.position = new Vector3(500, 900, 0);
+        Make(panel + "/PanelData/Pos_CenterRight").transform.position = new Vector3(600, 900, 0);
         Make<Text>(panel + "/PanelData/Text_Tap");
-        Make<HelpCheckPanel>(panel);
     }
 
     /// <summary>
@@ -231,10 +244,14 @@ public abstract class MatchTest : MenuTest
         }
     }
 
-    protected static bool RunUntil(Func<bool> condition, float maxSeconds = 60.0f)
+    protected static bool RunUntil(Func<bool> condition, float maxSeconds = 60.0f, bool tapping = false)
     {
         for (int frame = 0; frame < maxSeconds * 60 && !condition(); frame++)
         {
+            if (tapping && 0 == frame % 30)
+            {
+                Input.SetMouseButtonDown(0);
+            }
             ClipFrame();
         }
         return condition();
