@@ -15,6 +15,12 @@ public abstract class GameTest : IDisposable
 {
     protected readonly List<string> Log = new List<string>();
 
+    /// <summary>
+    /// The exceptions that the game's scripts threw, which the engine logs and goes on; a test that
+    /// expects one clears them.
+    /// </summary>
+    protected readonly List<string> Exceptions = new List<string>();
+
     static GameTest()
     {
         // The engine assets that the character data names, there from launch
@@ -33,13 +39,24 @@ public abstract class GameTest : IDisposable
         Engine.Reset();
         Jigsaw.DebugSystem.GetInstance().Reset();
         Jigsaw.GameDataSystem.GetInstance().Reset();
-        Application.RegisterLogCallback((message, stackTrace, type) => Log.Add(message));
+        Application.RegisterLogCallback((message, stackTrace, type) =>
+        {
+            if (LogType.Exception == type)
+            {
+                Exceptions.Add(message + "\n" + stackTrace);
+            }
+            else
+            {
+                Log.Add(message);
+            }
+        });
     }
 
     public virtual void Dispose()
     {
         Application.RegisterLogCallback(null);
         Engine.Reset();
+        Xunit.Assert.Empty(Exceptions);
     }
 
     private readonly List<GameObject> mRoots = new List<GameObject>();

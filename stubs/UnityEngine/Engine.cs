@@ -281,6 +281,15 @@ namespace UnityEngine
             }
         }
 
+        /// <summary>
+        /// An exception thrown by a script is logged, as the engine does, and the frame goes on.
+        /// </summary>
+        internal static void LogException(Exception exception)
+        {
+            Console.WriteLine(exception);
+            Application.SendLog(exception.GetType().Name + ": " + exception.Message, LogType.Exception, exception.StackTrace);
+        }
+
         private static readonly Dictionary<string, MethodInfo> mMethods = new Dictionary<string, MethodInfo>();
 
         /// <summary>
@@ -310,8 +319,8 @@ namespace UnityEngine
             }
             catch (TargetInvocationException exception)
             {
-                System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(exception.InnerException).Throw();
-                throw;
+                LogException(exception.InnerException);
+                return;
             }
             if (result is IEnumerator && target is MonoBehaviour)
             {
@@ -385,7 +394,17 @@ namespace UnityEngine
                     return;
                 }
                 IEnumerator routine = mStack.Peek();
-                if (!routine.MoveNext())
+                bool running;
+                try
+                {
+                    running = routine.MoveNext();
+                }
+                catch (Exception exception)
+                {
+                    Engine.LogException(exception);
+                    break;
+                }
+                if (!running)
                 {
                     mStack.Pop();
                     continue;

@@ -115,7 +115,14 @@ namespace UnityEngine
                 MethodInfo method = component.GetType().GetMethod(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
                 if (null != method && method.IsDefined(typeof(RPC), false))
                 {
-                    method.Invoke(component, withInfo.Take(method.GetParameters().Length).ToArray());
+                    try
+                    {
+                        method.Invoke(component, withInfo.Take(method.GetParameters().Length).ToArray());
+                    }
+                    catch (TargetInvocationException exception)
+                    {
+                        Engine.LogException(exception.InnerException);
+                    }
                 }
             }
         }
