@@ -273,8 +273,8 @@ namespace UnityEngine.EventSystems
     }
 
     /// <summary>
-    /// UI raycasts hit every active UI widget (Graphic or Selectable) under the point; with no layout
-    /// here, every one is under every point.
+    /// UI raycasts hit the active graphics placed at the pointer (there is no layout here, so a
+    /// widget covers its own position).
     /// </summary>
     public class EventSystem
     {
@@ -287,7 +287,8 @@ namespace UnityEngine.EventSystems
             raycastResults.Clear();
             foreach (GameObject gameObject in Engine.SceneObjects())
             {
-                if (gameObject.activeInHierarchy && (null != gameObject.GetComponent<UI.Graphic>() || null != gameObject.GetComponent<UI.Selectable>()))
+                Vector2 position = gameObject.transform.position;
+                if (gameObject.activeInHierarchy && null != gameObject.GetComponent<UI.Graphic>() && position == eventData.position)
                 {
                     raycastResults.Add(new RaycastResult { gameObject = gameObject });
                 }
