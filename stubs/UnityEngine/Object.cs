@@ -134,8 +134,6 @@ namespace UnityEngine
 
         public Transform transform { get { return mTransform; } }
 
-        public GameObject gameObject { get { return this; } }
-
         public bool activeSelf { get { return mActiveSelf; } }
 
         public bool activeInHierarchy
@@ -266,7 +264,7 @@ namespace UnityEngine
         }
     }
 
-    public class Transform : Component, IEnumerable
+    public class Transform : Component
     {
         [NonSerialized] internal Transform mParent;
         [NonSerialized] internal List<Transform> mChildren = new List<Transform>();
@@ -337,11 +335,6 @@ namespace UnityEngine
             {
                 Engine.Activate(gameObject);
             }
-        }
-
-        public IEnumerator GetEnumerator()
-        {
-            return mChildren.ToList().GetEnumerator();
         }
 
         internal Transform ReplaceWith(Transform replacement)
