@@ -171,12 +171,14 @@ public class MonkeyTests : MatchTest
         return mOutput.ToString().Split('\n').Count(line => line.Contains(press));
     }
 
-    private void RunUntilBrokenAndAfter(Func<int> presses)
+    /// <summary>
+    /// Lets the monkey play until the condition holds, then breaks a script: the presses stop.
+    /// </summary>
+    private void RunUntilBrokenAndAfter(Func<int> presses, Func<bool> played)
     {
         Faulty faulty = Make<Faulty>("Faulty");
         StartScene();
-        RunUntil(() => false, 10);
-        Assert.True(0 < presses());
+        Assert.True(RunUntil(() => 0 < presses() && played(), 120));
         faulty.Fail = true;
         Engine.Frame();
         int pressesAtError = presses();
@@ -193,8 +195,7 @@ public class MonkeyTests : MatchTest
         Toggle toggle = Make("Canvas/Toggle_Test", typeof(Image)).AddComponent<Toggle>();
         toggle.transform.position = new Vector3(10, 10, 0);
         Make<UGUIMonkey>("Monkey").m_testsPerSecond = 10;
-        RunUntilBrokenAndAfter(() => CountPresses("Testing Button"));
-        Assert.True(0 < clicks);
+        RunUntilBrokenAndAfter(() => CountPresses("Testing Button"), () => 0 < clicks);
     }
 
     [Fact]
@@ -202,7 +203,6 @@ public class MonkeyTests : MatchTest
     {
         BuildMatch(GAMEMODE.EASY_1);
         Make<PowerTripInGameMonkey>("Monkey").m_testsPerSecond = 10;
-        RunUntilBrokenAndAfter(() => CountPresses("Tapping Gamecard") + CountPresses("Moving Gamecard"));
-        Assert.Contains("GameCard is over Tile", mOutput.ToString());
+        RunUntilBrokenAndAfter(() => CountPresses("Tapping Gamecard") + CountPresses("Moving Gamecard"), () => mOutput.ToString().Contains("GameCard is over Tile"));
     }
 }
