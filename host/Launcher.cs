@@ -22,7 +22,10 @@ public static class Launcher
         SystemInit systemInit = appMain.GameMain.AddComponent<SystemInit>();
 
         GameObject audioManager = Child(boot, "AudioManager");
-        audioManager.AddComponent<AudioManager>();
+        AudioManager audio = audioManager.AddComponent<AudioManager>();
+        audio.MusicTransitionSpeed = 2.0f;
+        audio.MusicTransitionInCurve = new AnimationCurve(new Keyframe(0, 0), new Keyframe(1, 1));
+        audio.MusicTransitionOutCurve = new AnimationCurve(new Keyframe(0, 1), new Keyframe(1, 0));
         foreach (string source in new[] { "Music1", "Music2", "SoundEffectsOneShot", "SoundEffects" })
         {
             Child(audioManager, source).AddComponent<AudioSource>();

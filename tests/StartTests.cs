@@ -76,6 +76,24 @@ public class StartTests : GameTest
         Assert.False(sounds.isPlaying);
     }
 
+    [Fact]
+    public void MusicCrossFadesOverTheTransition()
+    {
+        Relaunch();
+        AudioSource first = GameObject.Find("Jigsaw/AudioManager/Music1").GetComponent<AudioSource>();
+        AudioSource second = GameObject.Find("Jigsaw/AudioManager/Music2").GetComponent<AudioSource>();
+        MELODY.PLAYMUSIC(AUDIO.SCR_INTRO);
+        Engine.Run(1.0f);
+        MELODY.PLAYMUSIC(AUDIO.SCR_CHAR_SELECT);
+        Engine.Run(0.25f);
+        Assert.True(first.isPlaying);
+        Assert.InRange(first.volume, 0.1f, 0.9f);
+        Engine.Run(0.5f);
+        Assert.False(first.isPlaying);
+        Assert.Equal(AUDIO.SCR_CHAR_SELECT, second.clip.name);
+        Assert.Equal(1.0f, second.volume, 3);
+    }
+
     private class RecordingVideoHandler : VideoAdHandler
     {
         public readonly List<string> Calls = new List<string>();

@@ -333,7 +333,7 @@ namespace Jigsaw
 				{
 					// The value is capped at 1 so the final frame evaluates the curves exactly at
 					// their end.
-					timerPct = Mathf.Min( timerPct + (Time.deltaTime + MusicTransitionSpeed), 1.0f );
+					timerPct = Mathf.Min( timerPct + (Time.deltaTime * MusicTransitionSpeed), 1.0f );
 
 					float volumeOutAmt;
 					if( null != audioSourcePrev )
