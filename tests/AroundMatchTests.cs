@@ -14,18 +14,6 @@ public class AroundMatchTests : MatchTest
         return Canvas.FindChild(path + "/" + child).GetComponent<Text>();
     }
 
-    /// <summary>
-    /// Plays turns until the condition holds.
-    /// </summary>
-    private static void PlayUntil(System.Func<bool> condition)
-    {
-        for (int turn = 0; turn < 500 && !condition(); turn++)
-        {
-            PlayTurn(condition);
-        }
-        Assert.True(condition());
-    }
-
     [Fact]
     public void RoundWinnerPicksAModifier()
     {

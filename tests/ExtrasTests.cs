@@ -37,10 +37,7 @@ public class NetworkTests : GameTest
     [Fact]
     public void ServerConnectsRefusesForeignMessageTypesAndClientWithoutServerFails()
     {
-        GameObject prefab = GameObject.CreatePrefab("NetworkManager");
-        prefab.AddComponent<NetworkView>();
-        prefab.AddComponent<NetworkManager>();
-        Resources.Register("Jigsaw/Network/NetworkManager", prefab);
+        Resources.Register("Jigsaw/Network/NetworkManager", Prefab("NetworkManager", typeof(NetworkView), typeof(NetworkManager)));
         Dispatcher dispatcher = new Dispatcher();
         NETMAN.INIT(dispatcher);
         NETMAN.CONNECT_SERVER(2, NetworkSystem.GetInstance().GetServerPort(), false);
@@ -116,10 +113,7 @@ public class ExtrasTests : GameTest
     [Fact]
     public void AudioPreviewReplacesTheLastAndGoesAwayOncePlayed()
     {
-        GameObject prefab = GameObject.CreatePrefab("AudioTester");
-        prefab.AddComponent<AudioSource>();
-        prefab.AddComponent<AudioTester>();
-        Resources.Register("Jigsaw/Prefabs/AudioTester", prefab);
+        Resources.Register("Jigsaw/Prefabs/AudioTester", Prefab("AudioTester", typeof(AudioSource), typeof(AudioTester)));
         AudioTester.Play(new AudioClip { name = "First" }, 0.5f);
         AudioTester.Play(new AudioClip { name = "Second" }, 1.0f);
         AudioSource source = Object.FindObjectsOfType(typeof(AudioTester)).Cast<AudioTester>().Single().GetComponent<AudioSource>();

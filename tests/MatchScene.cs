@@ -19,16 +19,6 @@ public abstract class MatchTest : MenuTest
     /// </summary>
     protected Transform Canvas;
 
-    protected static GameObject Prefab(string name, params Type[] components)
-    {
-        GameObject prefab = GameObject.CreatePrefab(name);
-        foreach (Type type in components)
-        {
-            prefab.AddComponent(type);
-        }
-        return prefab;
-    }
-
     private static GameObject Child(GameObject parent, string name, params Type[] components)
     {
         GameObject child = new GameObject(name);
@@ -290,6 +280,18 @@ public abstract class MatchTest : MenuTest
         GameBoardTile tile = Object.FindObjectsOfType(typeof(GameBoardTile)).Cast<GameBoardTile>().First(free => free.IsEmpty());
         PlayCard(HandCards().First(), tile);
         Assert(RunUntil(() => !INPUT.IS_ENABLED() || stop()), "the turn did not end");
+    }
+
+    /// <summary>
+    /// Plays turns until the condition holds.
+    /// </summary>
+    protected static void PlayUntil(Func<bool> condition)
+    {
+        for (int turn = 0; turn < 500 && !condition(); turn++)
+        {
+            PlayTurn(condition);
+        }
+        Xunit.Assert.True(condition());
     }
 
     protected static GameBoard Board()

@@ -12,12 +12,9 @@ public class MatchPlayTests : MatchTest
     public void MatchIsPlayedToThePostGamePanelAndExits()
     {
         BuildMatch(GAMEMODE.EASY_3);
-        GameObject postGame = GameObject.Find("Canvas").transform.FindChild("PostGamePanels/PanelData").gameObject;
+        GameObject postGame = Canvas.FindChild("PostGamePanels/PanelData").gameObject;
         Text bottomResult = postGame.transform.FindChild("BottomPostGameScreen/Text_Result").GetComponent<Text>();
-        for (int turn = 0; turn < 500 && string.IsNullOrEmpty(bottomResult.text); turn++)
-        {
-            PlayTurn(() => !string.IsNullOrEmpty(bottomResult.text));
-        }
+        PlayUntil(() => !string.IsNullOrEmpty(bottomResult.text));
         Assert.Contains(bottomResult.text, new[] { "Winner!", "Defeated" });
 
         Toggle exit = postGame.GetComponentsInChildren<Toggle>().First(toggle => "Toggle_Exit" == toggle.name);

@@ -26,10 +26,21 @@ public abstract class GameTest : IDisposable
         // The engine assets that the character data names, there from launch
         foreach (string particle in new[] { "PowerTrip/Particles/CharacterParticle1", "PowerTrip/Particles/CharacterParticle2" })
         {
-            GameObject prefab = GameObject.CreatePrefab(particle);
-            prefab.AddComponent<ParticleSystem>();
-            Resources.Register(particle, prefab);
+            Resources.Register(particle, Prefab(particle, typeof(ParticleSystem)));
         }
+    }
+
+    /// <summary>
+    /// An engine asset: a prefab with the components, outside the scene.
+    /// </summary>
+    protected static GameObject Prefab(string name, params Type[] components)
+    {
+        GameObject prefab = GameObject.CreatePrefab(name);
+        foreach (Type type in components)
+        {
+            prefab.AddComponent(type);
+        }
+        return prefab;
     }
 
     protected GameTest()
