@@ -33,6 +33,7 @@ public static class Launcher
 
         systemInit.ScreenTransitionObject = GameObject.CreatePrefab("ScreenTransition");
         systemInit.ScreenTransitionObject.AddComponent<ScreenTransition>();
+        systemInit.ScreenTransitionObject.AddComponent<CanvasGroup>();
         systemInit.GoogleAnalytics = Child(boot, "GoogleAnalytics");
         systemInit.GoogleAnalytics.AddComponent<GoogleAnalyticsTracker>();
         systemInit.GameAnalytics = Child(boot, "GameAnalytics");

@@ -16,6 +16,14 @@ public class NetworkTests : GameTest
     private class ChatMessage : NetworkMessageData
     {
         public string Text;
+        public object Extra;
+    }
+
+    [Serializable]
+    private class MoveMessage : NetworkMessageData
+    {
+        public int Row;
+        public List<int> Cards;
     }
 
     private class Dispatcher : NetworkMessageDispatcher
@@ -35,7 +43,7 @@ public class NetworkTests : GameTest
     }
 
     [Fact]
-    public void ServerConnectsRefusesForeignMessageTypesAndClientWithoutServerFails()
+    public void ServerDeliversMessagesRefusesForeignValueTypesAndClientWithoutServerFails()
     {
         Resources.Register("Jigsaw/Network/NetworkManager", Prefab("NetworkManager", typeof(NetworkView), typeof(NetworkManager)));
         Dispatcher dispatcher = new Dispatcher();
@@ -45,10 +53,18 @@ public class NetworkTests : GameTest
         Engine.Frame();
         Assert.True(NETMAN.IS_CONNECTED());
 
-        // Only message types of the framework's own assembly pass the binder
-        NETMAN.SEND(RPCMode.All, new ChatMessage { Text = "Hello" });
-        Assert.Empty(dispatcher.Received);
-        Assert.Contains(Exceptions, exception => exception.Contains("Type not allowed in network message"));
+        NETMAN.SEND(RPCMode.All, new ChatMessage { Text = "Hello", MessageID = 7 });
+        NETMAN.SEND(RPCMode.All, new MoveMessage { Row = 2, Cards = new List<int> { 4, 1 } });
+        ChatMessage chat = Assert.IsType<ChatMessage>(dispatcher.Received[0]);
+        Assert.Equal(("Hello", 7, null), (chat.Text, chat.MessageID, chat.Extra));
+        MoveMessage move = Assert.IsType<MoveMessage>(dispatcher.Received[1]);
+        Assert.Equal(2, move.Row);
+        Assert.Equal(new[] { 4, 1 }, move.Cards);
+
+        // A value of a type outside the scripts and plain data does not pass the binder
+        NETMAN.SEND(RPCMode.All, new ChatMessage { Text = "Hello", Extra = new Version(1, 0) });
+        Assert.Equal(2, dispatcher.Received.Count);
+        Assert.Contains(Exceptions, exception => exception.Contains("Type not allowed in network message: System.Version"));
         Exceptions.Clear();
 
         NETMAN.DISCONNECT();

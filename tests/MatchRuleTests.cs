@@ -229,6 +229,22 @@ public class ModifierRuleTests : GameTest
     }
 
     [Fact]
+    public void EveryModeKeepsAFuseAtFullCutAndCutsTimeByMatchesOnlyWhereFusesExplode()
+    {
+        int cuts = GameModifierDataManager.GetInstance().GetGameModifier(GAMEMODIFIER.CUT_FUSE).Quantity;
+        foreach (GameMode gameMode in Resources.Load<GameModeData>("PowerTrip/GameModeData").GameModes)
+        {
+            Assert.True(0 < gameMode.FuseLength - (gameMode.CutFuseLength * cuts), gameMode.ID);
+            List<string> started = new List<string>();
+            foreach (GameModeRoundModifiers round in gameMode.RoundModifiers)
+            {
+                started.AddRange(round.StartRoundModifiers);
+                Assert.True(!round.PostRoundChoiceModifiers.Contains(GAMEMODIFIER.MATCH_AFFECTS_TIME) || started.Contains(GAMEMODIFIER.EXPLODING_FUSES), gameMode.ID);
+            }
+        }
+    }
+
+    [Fact]
     public void NoRotationAndOtherRotationModifiersExcludeEachOther()
     {
         GAMEMODS.ACTIVATE(GAMEMODIFIER.SLOW_CARD_ROTATION);

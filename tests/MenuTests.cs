@@ -32,6 +32,8 @@ public class ModeSelectionTests : MenuTest
     {
         RecordGame(GAMEMODE.MEDIUM_3, 150);
         GameModeSelection screen = EnterModeSelection();
+        ChooseMode("Easy", 1);
+        Assert.Equal("Estimated time: not available", Find<Text>(DUEL + "Text_EstimatedTime").text);
         ChooseMode("Medium", 3);
         Assert.Equal(LOCO.TEXT("GameMode.PowerTrip.GameDesc.Medium3"), Find<Text>(DUEL + "Text_GameModeDesc").text);
         Assert.Equal("Estimated time: 2:30", Find<Text>(DUEL + "Text_EstimatedTime").text);

@@ -246,7 +246,7 @@ namespace DorriLia.UI.Test
 				);
 				
 				// GUI y runs down from the top while the press position runs up, hence
-				// UnityEngine.Screen.height - y. On a 1080-pixel screen, a press at y = 100 centres the
+				// Screen.height - y. On a 1080-pixel screen, a press at y = 100 centres the
 				// 20-pixel marker at 980.
 				GUI.color = Color.yellow;
 				// Last Press

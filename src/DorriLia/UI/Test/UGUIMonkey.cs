@@ -298,7 +298,7 @@ namespace DorriLia.UI.Test
 					m_guistyle
 				);
 				
-				// GUI y runs down while the press position runs up, hence UnityEngine.Screen.height - y for
+				// GUI y runs down while the press position runs up, hence Screen.height - y for
 				// the marker.
 				GUI.color = Color.yellow;
 				// Last Press
