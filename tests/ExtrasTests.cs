@@ -88,9 +88,10 @@ public class ExtrasTests : GameTest
     [Fact]
     public void BundleLoadsAfterTheManifestNamesItsVersion()
     {
-        Directory.CreateDirectory(Path.Combine(mFolder, "android"));
-        File.WriteAllText(Path.Combine(mFolder, "android", "MasterManifest.txt"), "news:1;");
-        File.WriteAllText(Path.Combine(mFolder, "android", BUNDLE.NEWS), "bundle");
+        // A build for neither Android nor iOS reads the pc folder
+        Directory.CreateDirectory(Path.Combine(mFolder, "pc"));
+        File.WriteAllText(Path.Combine(mFolder, "pc", "MasterManifest.txt"), "news:1;");
+        File.WriteAllText(Path.Combine(mFolder, "pc", BUNDLE.NEWS), "bundle");
         GameObject bundles = Build("BundleManager");
         BundleManager bundleManager = bundles.AddComponent<BundleManager>();
         bundleManager.AssetLocation = "file://" + mFolder;
@@ -200,12 +201,17 @@ public class MonkeyTests : MatchTest
     public void UguiMonkeyPressesButtonsAndTogglesUntilAnError()
     {
         int clicks = 0;
+        // Graphics at the scene root under the button and the toggle are hit first, and passed over
+        Make("Backdrop", typeof(Image));
+        Make("Badge", typeof(Image)).transform.position = new Vector3(10, 10, 0);
         Button button = Make("Canvas/Button_Test", typeof(Image)).AddComponent<Button>();
         button.onClick.AddListener(() => clicks++);
         Toggle toggle = Make("Canvas/Toggle_Test", typeof(Image)).AddComponent<Toggle>();
         toggle.transform.position = new Vector3(10, 10, 0);
+        int toggles = 0;
+        toggle.onValueChanged.AddListener(on => toggles++);
         Make<UGUIMonkey>("Monkey").m_testsPerSecond = 10;
-        RunUntilBrokenAndAfter(() => CountPresses("Testing Button"), () => 0 < clicks);
+        RunUntilBrokenAndAfter(() => CountPresses("Testing Button"), () => 0 < clicks && 0 < toggles);
     }
 
     [Fact]

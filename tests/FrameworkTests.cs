@@ -79,6 +79,27 @@ public class GameDataTests : GameTest
     }
 
     [Fact]
+    public void FloatDefaultReadsTheSameWhereCommaIsTheDecimalSeparator()
+    {
+        GameDataSystem data = GameDataSystem.GetInstance();
+        data.AddItem(new GameDataItem());
+        int index = data.GetDataItemCount() - 1;
+        data.SetItemType(index, GameDataItemType.Type_Float);
+        data.SetItemDefaultValue(index, "0.5");
+        System.Globalization.CultureInfo culture = System.Globalization.CultureInfo.CurrentCulture;
+        System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+        try
+        {
+            data.RegisterMainData();
+        }
+        finally
+        {
+            System.Globalization.CultureInfo.CurrentCulture = culture;
+        }
+        Assert.Equal(0.5f, GAMEDATA.GETFLOAT(data.GetItemID(index)));
+    }
+
+    [Fact]
     public void UnknownOrMistypedIdAssertsAndGivesDefault()
     {
         Assert.Equal(0, GAMEDATA.GETINT("NoSuchID"));
@@ -180,8 +201,12 @@ public class InputTests : GameTest
         Touch(TouchPhase.Began, 110, 90);
         Touch(TouchPhase.Moved, 300, 300);
         Touch(TouchPhase.Ended, 300, 300);
+        // A touch the system cancels lets go of the control, so the finger can press it again
+        Touch(TouchPhase.Began, 100, 100);
+        Touch(TouchPhase.Canceled, 100, 100);
+        Touch(TouchPhase.Began, 100, 100);
         INPUT.DISABLE();
         Touch(TouchPhase.Began, 100, 100);
-        Assert.Equal(new[] { "Press", "Move", "Exit", "Release" }, control.Calls);
+        Assert.Equal(new[] { "Press", "Move", "Exit", "Release", "Press", "Release", "Press" }, control.Calls);
     }
 }

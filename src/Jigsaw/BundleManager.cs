@@ -28,10 +28,13 @@ namespace Jigsaw
 			mBundleReferences = new Dictionary<string, AssetBundle>();
 			mBundleVersions = new Dictionary<string, int>();
 
-            // The platform string is assigned twice, so the final value is always "android".
+            // The bundles sit in a folder named for the platform the game is built for.
             string platformString = "pc";
-            
+#if UNITY_ANDROID
             platformString = "android";
+#elif UNITY_IOS
+            platformString = "ios";
+#endif
 
 			mAssetLocationBase = string.Format( "{0}/{1}", AssetLocation, platformString );
 		}

@@ -420,7 +420,7 @@ namespace Jigsaw
         private string GenerateTimeStamp()
         {
             // The trailing space separates the stamp from the message text that follows it.
-            return System.DateTime.Now.ToString("yyyy-MM-dd-hh-mm-ss ");
+            return System.DateTime.Now.ToString("yyyy-MM-dd-HH-mm-ss ");
         }
 
         /// <summary>

@@ -131,7 +131,7 @@ namespace Jigsaw
                         break;
                     case GameDataItemType.Type_Float:
                         {
-                            float floatVal = (float)Convert.ToDecimal(dataItem.GetRawDefaultValue());
+                            float floatVal = (float)Convert.ToDecimal(dataItem.GetRawDefaultValue(), System.Globalization.CultureInfo.InvariantCulture);
                             dataObject = new GameDataManager.FloatObject(mGameDataEncryption.GetFloatValue(dataID, floatVal));
                         }
                         break;

@@ -57,7 +57,7 @@ namespace Jigsaw
         /// </summary>
         public void UnregisterObject(GameObjectBase baseObject) 
         {
-            if( mGameObjects.ContainsKey( baseObject.name ) ) 
+            if( mGameObjects.ContainsKey( baseObject.name ) && mGameObjects[ baseObject.name ] == baseObject ) 
             {
                 DEBUG.LOG("Unregistering GameObjectBase {0}", baseObject.name);
                 mGameObjects.Remove( baseObject.name );

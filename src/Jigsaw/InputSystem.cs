@@ -96,8 +96,8 @@ namespace Jigsaw
                     {
                         CheckPress(touch.fingerId, touch.position);
                     }
-                    // Handle touch-ends
-                    else if (TouchPhase.Ended == touch.phase)
+                    // Handle touch-ends, and touches the system cancels
+                    else if (TouchPhase.Ended == touch.phase || TouchPhase.Canceled == touch.phase)
                     {
                         CheckRelease(touch.fingerId);
                     }

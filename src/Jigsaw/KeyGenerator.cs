@@ -44,6 +44,8 @@ namespace Jigsaw
                 }
             }
 
+            random.Dispose();
+
             return newKey;
         }
 

@@ -38,8 +38,8 @@ namespace Jigsaw
         }
 
         /// <summary>
-        /// Hands out the first object that is inactive in the hierarchy. An object whose parent is
-        /// inactive also counts as free.
+        /// Hands out the first object that is itself inactive; one in use under an inactive parent
+        /// does not count as free.
         /// </summary>
         public GameObject CreateObject( string poolID )
         {
@@ -53,7 +53,7 @@ namespace Jigsaw
                 for ( int i = 0; i < length; i++ ) 
                 {
                     GameObject obj = poolObjects[ i ];
-                    if ( false == obj.activeInHierarchy )
+                    if ( false == obj.activeSelf )
                     {
                         newObject = obj;
                         break;

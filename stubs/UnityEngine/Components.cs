@@ -36,6 +36,10 @@ namespace UnityEngine
         public void SetPixel(int x, int y, Color color)
         {
         }
+
+        public void Apply()
+        {
+        }
     }
 
     public class Material : Object

@@ -55,6 +55,7 @@ namespace DorriLia.UI.Test
 			
 			m_backgroundTexture = new Texture2D(1,1);
 			m_backgroundTexture.SetPixel(0, 0, Color.white);
+			m_backgroundTexture.Apply();
 			m_guistyle = new GUIStyle();
 			m_guistyle.normal.background = m_backgroundTexture;
 			m_guistyle.wordWrap = true;

@@ -57,6 +57,7 @@ namespace DorriLia.UI.Test
 			
 			m_backgroundTexture = new Texture2D(1,1);
 			m_backgroundTexture.SetPixel(0, 0, Color.white);
+			m_backgroundTexture.Apply();
 			m_guistyle = new GUIStyle();
 			m_guistyle.normal.background = m_backgroundTexture;
 			m_guistyle.wordWrap = true;
@@ -174,7 +175,7 @@ namespace DorriLia.UI.Test
 					Button resultBtn = results[i].gameObject.GetComponent<Button>();
 					// A hit on a child graphic such as a label resolves to the Button on its
 					// parent.
-					Button resultBtnParent = results[i].gameObject.transform.parent.GetComponent<Button>();
+					Button resultBtnParent = results[i].gameObject.transform.parent != null ? results[i].gameObject.transform.parent.GetComponent<Button>() : null;
 					
 					Button selfBtn = resultBtn != null ? resultBtn : resultBtnParent;
 					if(selfBtn != null)
@@ -232,7 +233,7 @@ namespace DorriLia.UI.Test
 				for(int i=0; i<results.Count; i++)
 				{
 					Toggle resultToggle = results[i].gameObject.GetComponent<Toggle>();
-					Toggle resultToggleParent = results[i].gameObject.transform.parent.GetComponent<Toggle>();
+					Toggle resultToggleParent = results[i].gameObject.transform.parent != null ? results[i].gameObject.transform.parent.GetComponent<Toggle>() : null;
 					
 					Toggle selfToggle = resultToggle != null ? resultToggle : resultToggleParent;
 					if(selfToggle != null)
