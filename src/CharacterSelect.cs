@@ -121,8 +121,9 @@ public class CharacterSelect : Screen
 
 	private void DoBackAction()
 	{
-		// Back is ignored while a screen transition is running.
-		if (!SCREEN_TRANSITION.IS_ENABLED()) 
+		// Back is ignored while a screen transition is running, and once both players are ready
+		// and the game is starting.
+		if (!SCREEN_TRANSITION.IS_ENABLED() && !(mBottomPlayerPanel.IsCharacterSelected () && mTopPlayerPanel.IsCharacterSelected ())) 
 		{
 			MELODY.PLAYSFXONESHOT(AUDIO.SFX_BUTTON_BACK);
 			StartTransitionOut(SCENE._03_GAME_MODE_SELECTION);

@@ -11,6 +11,7 @@ public class GameBoard : MonoBehaviour
 	Dictionary<string, GameBoardTile> mGameTiles;
 	GameTracker mGameTracker;
 	Dictionary<string, GameBoardConnector> mGameBoardConnectors;
+	List<GameCard> mConvertingCards = new List<GameCard>();
 
 	private int mMaxRowCount = -1;
 	private int mMaxColCount = -1;
@@ -761,7 +762,8 @@ public class GameBoard : MonoBehaviour
 		{
 			GameCard targetGameCard = otherBoardTile.GetGameCard();
 			if (null != activeGameCard && null != targetGameCard && // are both game cards set?
-				targetGameCard.GetPlayer() != activePlayer) // and if the target game card isn't owned by the same player
+				targetGameCard.GetPlayer() != activePlayer && // and if the target game card isn't owned by the same player
+				!mConvertingCards.Contains(targetGameCard)) // and isn't already being converted
 			{
 				int activeCardValue = activeGameCard.GetValue(activeCardFace);
 				int targetCardValue = targetGameCard.GetValue(targetCardFace);
@@ -772,6 +774,7 @@ public class GameBoard : MonoBehaviour
 				if (activeCardValue > targetCardValue)
 				{
 					convertCard = true;
+					mConvertingCards.Add(targetGameCard);
 					StartCoroutine(DoConvertCards(activePlayer, activeGameCard, activeCardFace, targetGameCard, targetCardFace));
 				}
 			}
@@ -813,6 +816,7 @@ public class GameBoard : MonoBehaviour
 			MELODY.PLAYSFXONESHOT(AUDIO.SFX_TILE_CHANGED);
 
 			targetGameCard.ConvertCard(activeGameCard);
+			mConvertingCards.Remove(targetGameCard);
 
 			while (timerPct < 1f)
 			{

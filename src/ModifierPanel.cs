@@ -44,10 +44,10 @@ public class ModifierPanel : ComponentBase
 	
 	public IEnumerator DoShowModifiers(List<GameModifier> gameModifiers)
 	{
-		CANVAS.ADDREF();
-		
 		if(!IsAnimating())
 		{
+			CANVAS.ADDREF();
+
 			PreparePanel(gameModifiers);
 
 			yield return StartCoroutine(DoPlayAnimation(AnimationID.SHOW_PANEL));
@@ -121,6 +121,12 @@ public class ModifierPanel : ComponentBase
 	
 	private void HandleOptionSelected(string optionID)
 	{
+		// Only the first press of a showing counts.
+		if(mOptionSelected)
+		{
+			return;
+		}
+
 		MELODY.PLAYSFXONESHOT(AUDIO.SFX_SELECT_MODIFIER);
 
 		// The modifier is activated before the pick event is sent and before the waiting coroutine

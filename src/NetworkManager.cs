@@ -172,6 +172,11 @@ public class NetworkManager : MonoBehaviour
                        serverPort,
                        mLastNetworkConnectionError);
         }
+
+        if (NetworkConnectionError.NoError != mLastNetworkConnectionError)
+        {
+            mConnectionState = ConnectionState.Connection_Failed;
+        }
     }
 
     /// <summary>
@@ -191,6 +196,11 @@ public class NetworkManager : MonoBehaviour
         DEBUG.LOGC(DebugSystem.DefaultChannels.LOG_NET, "Server initializing on port {0} : Error {1}",
                    serverPort,
                    mLastNetworkConnectionError);
+
+        if (NetworkConnectionError.NoError != mLastNetworkConnectionError)
+        {
+            mConnectionState = ConnectionState.Connection_Failed;
+        }
     }
 
     /// <summary>
@@ -209,6 +219,11 @@ public class NetworkManager : MonoBehaviour
                    serverIP,
                    serverPort,
                    mLastNetworkConnectionError);
+
+        if (NetworkConnectionError.NoError != mLastNetworkConnectionError)
+        {
+            mConnectionState = ConnectionState.Connection_Failed;
+        }
     }
 
     /// <summary>
@@ -227,6 +242,11 @@ public class NetworkManager : MonoBehaviour
                    serverHost.ip,
                    serverHost.port,
                    mLastNetworkConnectionError);
+
+        if (NetworkConnectionError.NoError != mLastNetworkConnectionError)
+        {
+            mConnectionState = ConnectionState.Connection_Failed;
+        }
     }
 
     /// <summary>

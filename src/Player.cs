@@ -298,8 +298,8 @@ public class Player
 
 	/// <summary>
 	/// Replaces the current hand with cardCount new cards. The deck is refilled whenever it
-	/// empties, so any count can be drawn. On a null character or non-positive count the hand is
-	/// left empty.
+	/// empties, so any count can be drawn while the card pool has free cards. On a null character
+	/// or non-positive count the hand is left empty.
 	/// </summary>
 	public List<GameCard>	DrawCards(int cardCount)
 	{
@@ -328,6 +328,10 @@ public class Player
 					bool			shouldShowNumbersForDrawnCard = (!shouldHideNumbers || isLuckyDip);
 					MELODY.PLAYSFXONESHOT(AUDIO.SFX_TILE_APPEARS);
 					GameObject		cardObject = POOLBOY.CREATE(PoolObjects.CARD);
+					if (null == cardObject)
+					{
+						break;
+					}
 					cardObject.SetActive(true);
 					GameCard		gameCard = cardObject.GetComponent<GameCard>();
 					gameCard.Reset();
@@ -365,7 +369,7 @@ public class Player
 
 	/// <summary>
 	/// Adds one card to the existing hand without clearing it and without lucky dip, blind number
-	/// or rotation handling. Returns null when no character is set.
+	/// or rotation handling. Returns null when no character is set or the card pool has no free card.
 	/// </summary>
 	public GameCard	DrawCardWithId(int cardID)
 	{
@@ -373,6 +377,10 @@ public class Player
 		if (null != mCharacter)
 		{
 			GameObject cardObject = POOLBOY.CREATE(PoolObjects.CARD);
+			if (null == cardObject)
+			{
+				return null;
+			}
 			cardObject.SetActive(true);
 			CardData cardData = mDeck.GetCardWithID(cardID);
 			currentCard = cardObject.GetComponent<GameCard>();

@@ -249,6 +249,7 @@ public class StaminaRefill : MonoBehaviour, VideoAdHandler
 				}
 			}
 		}
+		www.Dispose();
 
 		if (isVideoReady)
 		{
@@ -265,13 +266,12 @@ public class StaminaRefill : MonoBehaviour, VideoAdHandler
 
 	private IEnumerator DoRewardStaminaRefill()
 	{
-		mStaminaMeter.ResetConsumptionEffect ();
-
 		mPanelDataObject.SetActive (false);
 		MELODY.RESUMEMUSIC ();
 
 		if (null != mStaminaMeter) 
 		{
+			mStaminaMeter.ResetConsumptionEffect ();
 			MELODY.PLAYSFXONESHOT (AUDIO.SFX_RECHARGE);
 			yield return StartCoroutine(mStaminaMeter.RefillStamina(99));
 		}

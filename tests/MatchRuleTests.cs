@@ -83,6 +83,20 @@ public class BoardRuleTests : MatchTest
     }
 
     [Fact]
+    public void TwoChainsReachingOneCardCaptureItOnce()
+    {
+        GAMEMODS.ACTIVATE(GAMEMODIFIER.CARD_CHAINING);
+        PlayTurn(0, 0);
+        PlayTurn(2, 2);
+        PlayTurn(0, 1, west: 3);
+        PlayTurn(0, 2);
+        PlayTurn(1, 0, north: 3);
+        Player second = PlayTurn(1, 1, north: 5, west: 5);
+        Engine.Run(1.0f);
+        Assert.Equal(3, GAMESTATS.GETDATA(second).GetStatData(GameStatTracker.StatDataType.TILES_CHANGED));
+    }
+
+    [Fact]
     public void FullRowDamagesTheOpponentAndClears()
     {
         Player first = PlayTurn(0, 0);

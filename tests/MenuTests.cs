@@ -183,6 +183,9 @@ public class CharacterSelectTests : MenuTest
         EnterCharacterSelect();
         Find<Toggle>("Canvas/BottomCharacterPlayerPanel/Toggle_Begin").isOn = true;
         Find<Toggle>("Canvas/TopCharacterPlayerPanel/Toggle_Begin").isOn = true;
+        // Back while the stamina is being spent does not stop the game starting
+        Assert.True(Engine.RunUntil(() => Find<CharacterPlayerPanel>("Canvas/BottomCharacterPlayerPanel").IsCharacterSelected() && Find<CharacterPlayerPanel>("Canvas/TopCharacterPlayerPanel").IsCharacterSelected(), 10));
+        Input.SetKeyDown("escape");
         Assert.True(Engine.RunUntil(() => SCENE._05_MAIN_GAME == SceneManager.LoadedScene, 10));
         GameDataSystem.GetInstance().Reset();
         Assert.Equal(CommonDefines.MAX_STAMINA - GameModeDataManager.GetInstance().GetGameMode(GAMEMODE.EASY_3).Stamina, GAMEDATA.GETINT(DATA.ID_STAMINA));
