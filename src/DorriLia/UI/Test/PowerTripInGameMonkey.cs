@@ -93,7 +93,7 @@ namespace DorriLia.UI.Test
 				// second, a timer that reaches -0.1 waits 0.4 s for the next test. At most one
 				// test runs per frame.
 				m_timeUntilNextTest += (1.0f / m_testsPerSecond);
-				TestRandomButtonPress();
+				TestRandomCardPress();
 			}
 		}
 		
@@ -124,7 +124,7 @@ namespace DorriLia.UI.Test
 			m_isWaiting = true;
 		}
 		
-		private void TestRandomButtonPress()
+		private void TestRandomCardPress()
 		{		
 			// Searched afresh each tick so cards created or destroyed since the last test are
 			// included.
@@ -156,9 +156,9 @@ namespace DorriLia.UI.Test
 			{
 				// Range excludes its upper bound, so this is 0 or 1 with equal odds.
 				int randPlayChoice = Random.Range(0, 2);
-				bool shouldPlay = randPlayChoice > 0 ? true : false;
+				bool shouldTap = randPlayChoice > 0;
 
-				if(shouldPlay)
+				if(shouldTap)
 				{
 					if(m_debug)
 					{

@@ -96,8 +96,8 @@ namespace DorriLia.UI.Test
 				m_timeUntilNextTest += (1.0f / m_testsPerSecond);
 				// Range excludes 2, so 0 picks toggles and 1 picks buttons, half the time each.
 				int randPlayChoice = Random.Range(0, 2);
-				bool shouldPlay = randPlayChoice > 0 ? true : false;
-				if(shouldPlay)
+				bool shouldPressButton = randPlayChoice > 0;
+				if(shouldPressButton)
 				{
 					TestRandomButtonPress();
 				}
