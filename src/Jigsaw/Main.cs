@@ -13,7 +13,7 @@ namespace Jigsaw
         [RuntimeInitializeOnLoadMethod()]
         private static void Init()
         {
-			GameObject jigsawObj = GameObject.Instantiate(Resources.Load<GameObject>(JIGSAW_PATH)) as GameObject;
+			GameObject jigsawObj = GameObject.Instantiate(Resources.Load<GameObject>(JIGSAW_PATH));
             jigsawObj.name = "Jigsaw";
             GameObject.DontDestroyOnLoad(jigsawObj);
 
