@@ -223,7 +223,7 @@ public class GameCard : Control
 
 			if (null != GAMETWEAK.BATTLE.ParticleCardAttack1)
 			{
-				GameObject goPart1 = (GameObject)GameObject.Instantiate(GAMETWEAK.BATTLE.ParticleCardAttack1);
+				GameObject goPart1 = GameObject.Instantiate(GAMETWEAK.BATTLE.ParticleCardAttack1);
 				goPart1.transform.position = transform.position;
 
 				GenericParticle genericParticle = goPart1.GetComponent<GenericParticle>();
@@ -233,7 +233,7 @@ public class GameCard : Control
 
 			if (null != GAMETWEAK.BATTLE.ParticleCardAttack2)
 			{
-				GameObject goPart2 = (GameObject)GameObject.Instantiate(GAMETWEAK.BATTLE.ParticleCardAttack2);
+				GameObject goPart2 = GameObject.Instantiate(GAMETWEAK.BATTLE.ParticleCardAttack2);
 				goPart2.transform.position = transform.position;
 
 				GenericParticle genericParticle = goPart2.GetComponent<GenericParticle>();
@@ -243,7 +243,7 @@ public class GameCard : Control
 
 			if (null != GAMETWEAK.BATTLE.ParticleCardAttack3)
 			{
-				GameObject goPart3 = (GameObject)GameObject.Instantiate(GAMETWEAK.BATTLE.ParticleCardAttack3);
+				GameObject goPart3 = GameObject.Instantiate(GAMETWEAK.BATTLE.ParticleCardAttack3);
 				goPart3.transform.position = transform.position;
 
 				GenericParticle genericParticle = goPart3.GetComponent<GenericParticle>();

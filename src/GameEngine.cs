@@ -379,7 +379,7 @@ public class GameEngine : MonoBehaviour
 			float bottomPlayerStartPct = m_PlayerBottom.GetPlayingFieldPercent();
 			// The field is split by share of remaining health; 3 and 4 hearts give bottom 3/7,
 			// about 0.43, and top 0.57.
-			float bottomPlayerTargetPct = ((float)bottomPlayerHealth / (float)totalHealth);
+			float bottomPlayerTargetPct = ((float)bottomPlayerHealth / totalHealth);
 			float bottomPlayerRangePct = bottomPlayerTargetPct - bottomPlayerStartPct;
 			float topPlayerStartPct = m_PlayerTop.GetPlayingFieldPercent();
 			float topPlayerTargetPct = 1f - bottomPlayerTargetPct;

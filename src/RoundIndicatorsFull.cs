@@ -9,7 +9,7 @@ public class RoundIndicatorsFull : RoundIndicators
 	/// </summary>
 	protected override void InitIndicators(int numWins)
 	{
-		int indicatorChildCount = Mathf.CeilToInt((float)this.transform.childCount / 2.0f);
+		int indicatorChildCount = Mathf.CeilToInt(this.transform.childCount / 2.0f);
 		int start = (numWins < indicatorChildCount) ? indicatorChildCount - numWins : 0;
 		int end = this.transform.childCount - start;
 

@@ -49,7 +49,7 @@ public class SystemInit : MonoBehaviour, IGameMainInterface
     private void InitUI()
     {
         // Instantiate the screen transition object
-        GameObject screenTransition = Instantiate(ScreenTransitionObject) as GameObject;
+        GameObject screenTransition = Instantiate(ScreenTransitionObject);
         screenTransition.name = "ScreenTransition";
     }
 

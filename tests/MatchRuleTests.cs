@@ -99,7 +99,7 @@ public class BoardRuleTests : MatchTest
     [Fact]
     public void FullRowDamagesTheOpponentAndClears()
     {
-        Player first = PlayTurn(0, 0);
+        PlayTurn(0, 0);
         Player second = PlayTurn(2, 0);
         PlayTurn(0, 1);
         PlayTurn(2, 1);
